@@ -62,17 +62,17 @@ namespace KBiIxtetixBD
             }
             catch (CommunicationException)
             {
-                // A communication failure or timeout leads to one reconnect and one retry. An
-                // exception from the retry escapes this handler unconverted.
+                // A communication failure leads to one reconnect and one retry. An exception from
+                // the retry escapes this handler unconverted.
                 InicializaServer();
                 object var = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return var == null ? DBNull.Value : var;
             }
-            catch (TimeoutException)
+            catch (TimeoutException e)
             {
-                InicializaServer();
-                object var = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return var == null ? DBNull.Value : var;
+                // The server may already have applied the delta, so a timeout is reported as
+                // expired inactivity instead of sending the delta again.
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + Message);
             }
             catch (Exception e)
             {
@@ -143,8 +143,8 @@ namespace KBiIxtetixBD
             }
             catch (TimeoutException e)
             {
-                // Unlike AS_ApplyUpdates and AS_GetRecords, a timeout here is reported as expired
-                // inactivity instead of being retried.
+                // Unlike AS_GetRecords, a timeout here is reported as expired inactivity instead
+                // of being retried.
                 throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + Message);
             }
             catch (Exception e)
@@ -251,12 +251,14 @@ namespace KBiIxtetixBD
         }
         /// <summary>
         /// Stores both values so InicializaServer can rebuild the channel after a failure.
-        /// Replacing com does not close the previous channel.
+        /// Replacing com aborts the previous channel.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = new KactusDiscovery.ServiceWrapper<IKBiIxtetixWCF>(valueA, valueB).Channel;
         }
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
@@ -501,7 +503,7 @@ namespace KBiIxtetixBD
         }
         /// <summary>
         /// A faulted channel is aborted because Close on a faulted channel throws. Only the current
-        /// channel is released; channels replaced by Set_Appserver are not.
+        /// channel is released here; Set_Appserver aborts the ones it replaces.
         /// </summary>
         public void Dispose()
         {

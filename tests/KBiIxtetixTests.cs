@@ -54,6 +54,10 @@ public class KBiIxtetixTests : IDisposable
         Assert.Contains("EMPLEADOS", ((string)servidor.AS_GetProviderNames()).Split(','));
         Assert.Equal(paquete, servidor.AS_GetRecords("EMPLEADOS", -1, out registros, 0, null, ref parametros, ref owner));
         Assert.Equal("", parametros);
+
+        Reiniciar();
+        var e = Assert.Throws<COMException>(() => servidor.AS_ApplyUpdates("EMPLEADOS", paquete, -1, out errores, ref owner));
+        Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", e.Message);
     }
 
     [Fact]
