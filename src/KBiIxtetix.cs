@@ -51,8 +51,8 @@ namespace KBiIxtetixBD
             {
                 // A null result is returned as DBNull so the COM caller receives a database null
                 // instead of an empty variant.
-                object var = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return var == null ? DBNull.Value : var;
+                object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                return result == null ? DBNull.Value : result;
             }
             catch (FaultException e)
             {
@@ -65,8 +65,8 @@ namespace KBiIxtetixBD
                 // A communication failure leads to one reconnect and one retry. An exception from
                 // the retry escapes this handler unconverted.
                 InicializaServer();
-                object var = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return var == null ? DBNull.Value : var;
+                object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                return result == null ? DBNull.Value : result;
             }
             catch (TimeoutException e)
             {
@@ -89,10 +89,10 @@ namespace KBiIxtetixBD
             // array.
             if (Params is DBNull)
                 Params = "";
-            object[] pOwnerData = (Params is object[] && !(Params is DBNull)) ? (object[])Params : new object[1] { Params };
+            object[] pParams = Params is object[] ? (object[])Params : new object[1] { Params };
             try
             {
-                object objRet = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pOwnerData, ref OwnerData);
+                object objRet = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pParams, ref OwnerData);
                 // Params is always handed back as an empty string, whatever the server returned
                 // through the array.
                 Params = "";
@@ -105,14 +105,14 @@ namespace KBiIxtetixBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object objRet = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pOwnerData, ref OwnerData);
+                object objRet = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pParams, ref OwnerData);
                 Params = "";
                 return objRet;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object objRet = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pOwnerData, ref OwnerData);
+                object objRet = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pParams, ref OwnerData);
                 Params = "";
                 return objRet;
             }
