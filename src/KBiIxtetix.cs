@@ -128,8 +128,7 @@ namespace KBiIxtetixBD
             object[] _Data = (!(Data is DBNull)) ? (object[])Data : new object[1] { "" };
             try
             {
-                object v = com.AS_DataRequest(ProviderName, _Data);
-                return v;
+                return com.AS_DataRequest(ProviderName, _Data);
             }
             catch (FaultException e)
             {
@@ -138,8 +137,7 @@ namespace KBiIxtetixBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object v = com.AS_DataRequest(ProviderName, _Data);
-                return v;
+                return com.AS_DataRequest(ProviderName, _Data);
             }
             catch (TimeoutException e)
             {
@@ -268,9 +266,8 @@ namespace KBiIxtetixBD
                 // Saved before the call so a later reconnect logs in again with the same input,
                 // even if this login fails.
                 g_data_in = p_data_in;
-                object[] pDataIn = (object[])p_data_in;
                 object[] pDataOut;
-                var i = com.ProgramLogin(pDataIn, out pDataOut, out p_txtError);
+                var i = com.ProgramLogin((object[])p_data_in, out pDataOut, out p_txtError);
                 p_data_out = pDataOut;
                 return i;
             }
@@ -381,10 +378,9 @@ namespace KBiIxtetixBD
         {
             try
             {
-                object[] pArrPrograma_ = (object[])pArrPrograma;
-                object[] pDataOUT_;
-                com.BuscarPathProgramaArreglo(pArrPrograma_, pStParams, pStTipUsua, pStCodUsua, out pDataOUT_);
-                pDataOUT = pDataOUT_;
+                object[] pDataOut;
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pDataOut);
+                pDataOUT = pDataOut;
             }
             catch (FaultException e)
             {
@@ -405,13 +401,9 @@ namespace KBiIxtetixBD
         }
         public int GenerarRMT(object pDataIN)
         {
-            object[] pDataIN_;
             try
             {
-                object[] pDataIN_1 = (object[])pDataIN;
-                pDataIN_ = pDataIN_1;
-                var v = com.GenerarRMT(pDataIN_);
-                return v;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException e)
             {
@@ -432,12 +424,9 @@ namespace KBiIxtetixBD
         }
         public void AsignaEmpresa(object pDataIN)
         {
-            object[] pDataIN_;
             try
             {
-                object[] pDataIN_1 = (object[])pDataIN;
-                pDataIN_ = pDataIN_1;
-                com.AsignaEmpresa(pDataIN_);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException e)
             {
@@ -460,9 +449,8 @@ namespace KBiIxtetixBD
         {
             try
             {
-                object[] pDataIn = (object[])pDataIN;
                 object[] pDataOut;
-                var v = com.EjecutarSQL(pDataIn, out pDataOut, out pStError);
+                var v = com.EjecutarSQL((object[])pDataIN, out pDataOut, out pStError);
                 pDataOUT = pDataOut;
                 return v;
             }
@@ -473,19 +461,16 @@ namespace KBiIxtetixBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                // The cast is repeated because the try block's locals are out of scope here.
-                object[] pDataIn = (object[])pDataIN;
                 object[] pDataOut;
-                var v = com.EjecutarSQL(pDataIn, out pDataOut, out pStError);
+                var v = com.EjecutarSQL((object[])pDataIN, out pDataOut, out pStError);
                 pDataOUT = pDataOut;
                 return v;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object[] pDataIn = (object[])pDataIN;
                 object[] pDataOut;
-                var v = com.EjecutarSQL(pDataIn, out pDataOut, out pStError);
+                var v = com.EjecutarSQL((object[])pDataIN, out pDataOut, out pStError);
                 pDataOUT = pDataOut;
                 return v;
             }
