@@ -26,8 +26,8 @@ namespace KBiIxtetixBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_address;
+        private string g_serviceName;
         /// <summary>
         /// Rebuilds the channel from the last values given to Set_Appserver and logs in again with
         /// the last login input. A login result of 1 aborts the retry with the server's error text.
@@ -38,7 +38,7 @@ namespace KBiIxtetixBD
         {
             // Set_Appserver must have been called once before, otherwise both values are null when
             // the channel is rebuilt.
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_address, g_serviceName);
             var loginResult = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
             if (loginResult == 1)
             {
@@ -251,13 +251,13 @@ namespace KBiIxtetixBD
         /// Stores both values so InicializaServer can rebuild the channel after a failure.
         /// Replacing com aborts the previous channel.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string address, string serviceName)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_address = address;
+            g_serviceName = serviceName;
             if (com != null)
                 ((IClientChannel)com).Abort();
-            com = new KactusDiscovery.ServiceWrapper<IKBiIxtetixWCF>(valueA, valueB).Channel;
+            com = new KactusDiscovery.ServiceWrapper<IKBiIxtetixWCF>(address, serviceName).Channel;
         }
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
         {
